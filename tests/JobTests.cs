@@ -4,8 +4,8 @@ using invfarming.Fallowing;
 using InvolvedFarming;
 using Vintagestory.API.Common;
 using Vintagestory.API.MathTools;
-using Vintagestory.GameContent;
 using Vintagestory.API.Server;
+using Vintagestory.GameContent;
 using Xunit;
 
 public class JobTests : IDisposable
