@@ -3,5 +3,5 @@ namespace Vintagestory.API.MathTools;
 
 public record BlockPos(int X, int Y, int Z)
 {
-    public BlockPos DownCopy(int length = 1) => this with { Y = Y - length };
+    public BlockPos DownCopy(int length) => this with { Y = Y - length };
 }
