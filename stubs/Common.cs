@@ -99,7 +99,6 @@ public class Block
 
     public virtual void SpawnDropsAndRemoveBlock(IWorldAccessor world, BlockPos pos, IPlayer byPlayer, float dropQuantityMultiplier)
     {
-        world.BlockAccessor.GetBlockEntity(pos)?.OnBlockBroken(byPlayer);
         world.BlockAccessor.SetBlock(0, pos);
     }
 }

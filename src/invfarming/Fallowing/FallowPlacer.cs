@@ -22,6 +22,7 @@ namespace invfarming.Fallowing
 
                 Block replaceSoil = world.GetBlock(new AssetLocation("invfarming:soilfallow"));
 
+                world.BlockAccessor.GetBlockEntity(pos)?.OnBlockBroken(byPlayer);
                 block.SpawnDropsAndRemoveBlock(world, pos, byPlayer, dropQuantityMultiplier);
 
                 // Runs after removal, because removing afterwards would delete the new block.
