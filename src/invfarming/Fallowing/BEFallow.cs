@@ -21,15 +21,9 @@ namespace invfarming.Fallowing
         public override void OnBlockPlaced(ItemStack byItemStack = null)
         {
             base.OnBlockPlaced(byItemStack);
-            BlockPos blockPos;
-
-            blockPos = Pos.DownCopy(1);
-            BlockEntityFarmland beFarmland = null;
-            if (Api.World.BlockAccessor.GetBlockEntity(blockPos) is BlockEntityFarmland)
-            {
-                beFarmland = Api.World.BlockAccessor.GetBlockEntity(blockPos) as BlockEntityFarmland;
-            }
-            if (beFarmland != null && beFarmland != null)
+            BlockPos blockPos = Pos.DownCopy(1);
+            BlockEntityFarmland beFarmland = Api.World.BlockAccessor.GetBlockEntity(blockPos) as BlockEntityFarmland;
+            if (beFarmland != null)
             {
                 Block block = Api.World.GetBlock(new AssetLocation("invfarming:soilfallow"));
 
