@@ -25,8 +25,6 @@ namespace invfarming.Fallowing
             BlockEntityFarmland beFarmland = Api.World.BlockAccessor.GetBlockEntity(blockPos) as BlockEntityFarmland;
             if (beFarmland != null)
             {
-                Block block = Api.World.GetBlock(new AssetLocation("invfarming:soilfallow"));
-
                 for (int num = 0; num < 3; num++)
                 {
                     beFarmland.OriginalFertility[num] += 10;
