@@ -25,9 +25,9 @@ namespace invfarming.Fallowing
             BlockEntityFarmland beFarmland = Api.World.BlockAccessor.GetBlockEntity(blockPos) as BlockEntityFarmland;
             if (beFarmland != null)
             {
-                for (int num = 0; num < 3; num++)
+                for (int i = 0; i < 3; i++)
                 {
-                    beFarmland.OriginalFertility[num] += 10;
+                    beFarmland.OriginalFertility[i] += 10;
                 }
             }
         }
