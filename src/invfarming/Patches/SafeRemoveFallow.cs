@@ -42,7 +42,7 @@ namespace invfarming.Patches
                         byEntity.World.PlaySoundAt(new AssetLocation("sounds/effect/toolbreak"), byEntity.Pos.X, byEntity.Pos.InternalY, byEntity.Pos.Z, null, true, 32f, 1f);
                     }
                     byEntity.World.BlockAccessor.GetBlockEntity(pos)?.OnBlockBroken(plr);
-                    block.SpawnDropsAndRemoveBlock(byEntity.World, pos, (byEntity as EntityPlayer)?.Player, 1f);
+                    block.SpawnDropsAndRemoveBlock(byEntity.World, pos, plr, 1f);
                     // The farmland is directly below the fallow layer. Each of its three nutrients
                     // gains 5, which matches the 5 that breaking the layer takes away.
                     BlockPos blockPos = pos.DownCopy(1);
